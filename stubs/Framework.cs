@@ -19,7 +19,7 @@ namespace Ixlelin.Framework
         {
             get
             {
-                return StreamContext.Query(DbName, "SELECT LOGON_ID, LOGON_LANG FROM ZZLIVE WHERE LIVE_BLOCK = @p0",
+                return StreamContext.Read(DbName, "SELECT LOGON_ID, LOGON_LANG FROM ZZLIVE WHERE LIVE_BLOCK = @p0",
                     liveBlock).FirstOrDefault() ?? new VContexts();
             }
         }
@@ -34,7 +34,7 @@ namespace Ixlelin.Framework
 
         public void LoadCaption()
         {
-            foreach (VContexts row in StreamContext.Query(DbName, "SELECT UID_CODE, LABEL_ID, CAPTION FROM ZZCAPTION"))
+            foreach (VContexts row in StreamContext.Read(DbName, "SELECT UID_CODE, LABEL_ID, CAPTION FROM ZZCAPTION"))
             {
                 _Captions[row.getValue("UID_CODE") + "$" + row.getValue("LABEL_ID")] = row.getValue("CAPTION");
             }

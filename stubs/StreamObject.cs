@@ -240,7 +240,7 @@ namespace Dot.StreamObject
         }
 
         /// <summary>Query on a context of its own, for framework readers that hold only a database name.</summary>
-        internal static List<VContexts> Query(string dbName, string sql, params object[] values)
+        internal static List<VContexts> Read(string dbName, string sql, params object[] values)
         {
             StreamContext context = new StreamContext(dbName);
             try { return context.Query(sql, values); }
@@ -281,7 +281,7 @@ namespace Dot.StreamObject
         {
             Condition condition = new Condition();
             List<PropertyInfo> columns = Columns(entity.GetType());
-            foreach (string key in Keys(TableOf(entity.GetType())))
+            foreach (string key in Keys(TableName(entity.GetType())))
             {
                 condition.Equals(key, columns.First(p => ColumnOf(p) == key).GetValue(entity));
             }
@@ -300,7 +300,9 @@ namespace Dot.StreamObject
 
         private static string ColumnOf(PropertyInfo property) { return MappingOf(property).ColumnName; }
 
-        private static string TableOf(Type type) { return Condition.Quote(MappingOf(Columns(type)[0]).TableName); }
+        private static string TableOf(Type type) { return Condition.Quote(TableName(type)); }
+
+        private static string TableName(Type type) { return MappingOf(Columns(type)[0]).TableName; }
     }
 
     /// <summary>Reads the rows of a statement one by one; Top caps them (0: no cap).</summary>
