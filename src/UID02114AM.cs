@@ -137,7 +137,7 @@ namespace Ixlelin.UserPanel
          
             QueryRows objRows = new QueryRows(Trans);
             objRows.CommandText = objZZQLite.SQLStatement;
-            objRows.Top = 10;
+            objRows.Top = objEventArgs.Top;
 
             objRows.Open();
 

@@ -111,14 +111,18 @@ namespace UID02114A.Tests
         public void SearchGivesTheRowsThatMatchEveryFilterWithTheirKeys()
         {
             _Screen.AddCountries();
+            _Screen.Execute("WITH RECURSIVE n(i) AS (SELECT 10 UNION ALL SELECT i + 1 FROM n WHERE i < 21) "
+                + "INSERT INTO CTRYTBM (CTRY_CODE, CTRY_NAME01) SELECT i, 'Country ' || i FROM n");
+            UID02114AM business = _Screen.Business();
             XEventArgs args = new XEventArgs { Top = 10 };
             args.Data["T1"] = "CTRYTBM.CTRY_NAME01";
             args.Data["V1"] = "an";
             args.Data["T2"] = "CTRYTBM.CTRY_CODE";
             args.Data["V2"] = "r";
-            Wxf found = _Screen.Business().Search(args, Country("")).Wxf;
+            Wxf found = business.Search(args, Country("")).Wxf;
             Assert.Equal(new object[] { ZZGeneral.Base64Encoder("CTRY_CODE=FR") }, found.Rows.Select(r => r["PK_DATA"]));
             Assert.Equal("France", found.Rows[0]["CTRY_NAME01"]);
+            Assert.Equal(12, business.Search(new XEventArgs { Top = 12 }, Country("")).Wxf.Rows.Count);
         }
 
         [Fact]
