@@ -379,6 +379,7 @@ namespace Ixlelin.UserPanel
                 _Entity.USECURITY_CODE4 = objEntity.ZSECURITY_CODE4;
                 _Entity.USECURITY_CODE5 = objEntity.ZSECURITY_CODE5;
                 _Entity.USECURITY_CODE6 = objEntity.ZSECURITY_CODE6;
+                _Entity.USECURITY_RIGHT = objEntity.ZSECURITY_RIGHT;
 
                 _Entity.DATA_STATUS_CODE = "Verified";
             }
@@ -440,6 +441,7 @@ namespace Ixlelin.UserPanel
             _Entity.USECURITY_CODE4 = objEntity.ZSECURITY_CODE4;
             _Entity.USECURITY_CODE5 = objEntity.ZSECURITY_CODE5;
             _Entity.USECURITY_CODE6 = objEntity.ZSECURITY_CODE6;
+            _Entity.USECURITY_RIGHT = objEntity.ZSECURITY_RIGHT;
 
             objEntity.CTRY_CODE = _Entity.CTRY_CODE;
             objEntity.CTRY_NAME01 = _Entity.CTRY_NAME01;
@@ -499,6 +501,7 @@ namespace Ixlelin.UserPanel
                     _Entity.USECURITY_CODE4 = objCTRYTBMEntity.ZSECURITY_CODE4;
                     _Entity.USECURITY_CODE5 = objCTRYTBMEntity.ZSECURITY_CODE5;
                     _Entity.USECURITY_CODE6 = objCTRYTBMEntity.ZSECURITY_CODE6;
+                    _Entity.USECURITY_RIGHT = objCTRYTBMEntity.ZSECURITY_RIGHT;
 
                     _Entity.DATA_STATUS_CODE = "Verified";
                 }

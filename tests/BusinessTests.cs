@@ -38,7 +38,9 @@ namespace UID02114A.Tests
             UID02114AM business = _Screen.Business();
             Assert.Empty(business.AddNew(Country("FR", "France")).Exceptions);
             business.Trans.Commit();
-            Assert.Empty(business.AddNew(Country("DE", "Germany")).Exceptions);
+            UID02114AE germany = business.AddNew(Country("DE", "Germany"));
+            Assert.Empty(germany.Exceptions);
+            Assert.Equal(7, germany.USECURITY_RIGHT);
             business.Trans.Commit();
             Assert.Equal("ADMIN S1 7 1", _Screen.Execute("SELECT group_concat(ZADD_USER || ' ' || ZSECURITY_CODE1 || ' ' || ZSECURITY_RIGHT"
                 + " || ' ' || (date(ZADD_DATE) = date('now', 'localtime')), ',') FROM CTRYTBM WHERE CTRY_CODE = 'DE'"));
