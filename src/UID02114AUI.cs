@@ -106,7 +106,7 @@ public class UID02114AUI : Ixlelin.Framework.Business.BaseAction
                 _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "CTRY_CODE";
 
                 _UID02114AV.ZZPanels["UID02114A", "lookup"] = _UID02114AV.ZZLookup;
-                _UID02114AV.ZZPanels["UID02114A", "column"] = _UID02114AV.ZZLookup;
+                _UID02114AV.ZZPanels["UID02114A", "column"] = _UID02114AV.ZZWebOption;
             }
         }
         else if (cDefined_Code == "PICKUP")

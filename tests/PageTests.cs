@@ -157,6 +157,15 @@ namespace UID02114A.Tests
             Assert.Contains("name=\"Txt_Quick_Lookup\" value=\"tal\"", back);
             Assert.Contains("name=\"Txt_Quick_Field\" value=\"ZZLOOKUP_ANY_COLUMN\"", back);
             Assert.Equal(new[] { "IT" }, GridCodes(back));
+
+            // With no option chosen, the lookup is by code and the option stays unchosen on return.
+            found = _Screen.Post("ZZEventArgs=RETRIEVE;LOOKUP", "ZZEventStatus=VIEW", "Txt_CTRYTBM_CTRY_CODE=DE",
+                "Txt_Quick_Field=", "Txt_Quick_Lookup=FR");
+            panels = Regex.Matches(found, "name=\"(ZZPanel[^\"]*)\" value=\"([^\"]*)\"").Cast<Match>()
+                .Select(m => m.Groups[1].Value + "=" + m.Groups[2].Value).ToArray();
+            back = _Screen.Post(panels.Concat(new[] { "ZZEventArgs=RETRIEVE;ACTIVETAB", "ZZEventStatus=VIEW" }).ToArray());
+            Assert.Equal("FR", Shown(back));
+            Assert.Contains("name=\"Txt_Quick_Field\" value=\"ZZLOOKUP_ANY_COLUMN\"", back);
         }
     }
 }
