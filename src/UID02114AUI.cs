@@ -330,21 +330,25 @@ public class UID02114AUI : Ixlelin.Framework.Business.BaseAction
         }
         catch (Exception e)
         {
+            _UID02114AV.Exceptions.Add(new LogisticException(ZFILE_NAME, e.Message, ""));
             ZZTrace.Error(ZFILE_NAME, e);
 
             try
             {
                 Trans.RollBack();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ZZTrace.Error(ZFILE_NAME, ex);
             }
         }
         finally
         {
-            // This runs on every path. If building the context throws, Trans may still be unset
-            // here.
-            Trans.Close();
+            // This runs on every path. If building the context throws, Trans is still unset here.
+            if (Trans != null)
+            {
+                Trans.Close();
+            }
             ZZTrace.Debug(ZFILE_NAME, "Finally");
         }
     }
