@@ -396,6 +396,8 @@ namespace Ixlelin.UserPanel {
             objWebPrint.DATA_STATUS_CODE = _UID02114AEntity.DATA_STATUS_CODE;
             objWebPrint.Process();
             oWindow.AddToolBar(objWebBTNS);
+            oWindow.AddToolBar(objWebFUNS.XWebBTNS);
+            oWindow.AddToolBar(objWebPrint.XWebBTNS);
             // The stage caption is set at render time, after the view stage is known.
             objCTRYTBM_USTAGE_CODE.Text = ZZVIEW_STAGEU_CODE;
 

@@ -29,14 +29,14 @@ namespace Ixlelin.Framework.UI
         }
     }
 
-    /// <summary>One HTML page: the messages, the toolbar, the lookup, the form and the grid.</summary>
+    /// <summary>One HTML page: the messages, the toolbars, the lookup, the form and the grid.</summary>
     public class Window
     {
         private WebPanels _Panels = new WebPanels();
         private WebLookup _Lookup;
         private XForm _Form;
         private WebCellsPanel _Grid;
-        private WebBTNS _ToolBar = new WebBTNS();
+        private readonly List<WebBTNS> _ToolBars = new List<WebBTNS>();
 
         public StreamContext Trans { get; set; }
         public string ZZLiveBlock { get; set; }
@@ -53,7 +53,7 @@ namespace Ixlelin.Framework.UI
         public void AddLookUp(WebLookup lookup) { _Lookup = lookup; }
         public void AddWebForm(XForm form) { _Form = form; }
         public void AddWxfPanel(WebCellsPanel grid) { _Grid = grid; }
-        public void AddToolBar(WebBTNS buttons) { _ToolBar = buttons; }
+        public void AddToolBar(WebBTNS buttons) { _ToolBars.Add(buttons); }
 
         /// <summary>Reads the posted values of the form's components, the lookup, the search option and the panels.</summary>
         public void OnInit(HttpContext context)
@@ -93,7 +93,7 @@ namespace Ixlelin.Framework.UI
             {
                 writer.Write("<p class=\"message\">" + Encode(message.Name + " " + message.Logistic + " " + message.Refx) + "</p>");
             }
-            _ToolBar.Render(writer, VIEW_STATUS_CODE);
+            foreach (WebBTNS toolBar in _ToolBars) { toolBar.Render(writer, VIEW_STATUS_CODE); }
             _Lookup.Render(writer);
             _Form.Render(writer, VIEW_STATUS_CODE);
             if (_Grid != null && _Grid.IsRender) { _Grid.Render(writer); }
@@ -289,9 +289,10 @@ namespace Ixlelin.Framework.UI
         }
     }
 
-    /// <summary>Plain stand-in for the FUNS and PRINT button sets, which the page never shows: holds what is set on it.</summary>
+    /// <summary>Plain stand-in for the FUNS and PRINT button sets: holds what is set on it and has no buttons.</summary>
     public class ZZBTNS
     {
+        public WebBTNS XWebBTNS { get; private set; } = new WebBTNS();
         public string BTNS_CODE { get; set; }
         public string UID_CODE { get; set; }
         public string BTN_CLASS_CODE { get; set; }
@@ -305,8 +306,6 @@ namespace Ixlelin.Framework.UI
     /// <summary>The toolbar: the button set "BASIC" holds the record's buttons.</summary>
     public class dbToolbar : ZZBTNS
     {
-        public WebBTNS XWebBTNS { get; private set; } = new WebBTNS();
-
         public override void Process()
         {
             if (!BTNS_CODE.Split(';').Contains("BASIC")) { return; }
