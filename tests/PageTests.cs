@@ -21,6 +21,13 @@ namespace UID02114A.Tests
             return Regex.Matches(page, "<td>([A-Z]{2})</td>").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
         }
 
+        /// <summary>The panel values a page holds, as "name=value" pairs to post back.</summary>
+        private static string[] Panels(string page)
+        {
+            return Regex.Matches(page, "name=\"(ZZPanel[^\"]*)\" value=\"([^\"]*)\"").Cast<Match>()
+                .Select(m => m.Groups[1].Value + "=" + m.Groups[2].Value).ToArray();
+        }
+
         [Fact]
         public void OpeningThePageShowsTheFirstCountryOrTheLinkedOne()
         {
@@ -150,9 +157,7 @@ namespace UID02114A.Tests
         {
             string found = _Screen.Post("ZZEventArgs=RETRIEVE;LOOKUP", "ZZEventStatus=VIEW", "Txt_CTRYTBM_CTRY_CODE=DE",
                 "Txt_Quick_Field=ZZLOOKUP_ANY_COLUMN", "Txt_Quick_Lookup=tal");
-            string[] panels = Regex.Matches(found, "name=\"(ZZPanel[^\"]*)\" value=\"([^\"]*)\"").Cast<Match>()
-                .Select(m => m.Groups[1].Value + "=" + m.Groups[2].Value).ToArray();
-            string back = _Screen.Post(panels.Concat(new[] { "ZZEventArgs=RETRIEVE;ACTIVETAB", "ZZEventStatus=VIEW" }).ToArray());
+            string back = _Screen.Post(Panels(found).Concat(new[] { "ZZEventArgs=RETRIEVE;ACTIVETAB", "ZZEventStatus=VIEW" }).ToArray());
             Assert.Equal("IT", Shown(back));
             Assert.Contains("name=\"Txt_Quick_Lookup\" value=\"tal\"", back);
             Assert.Contains("name=\"Txt_Quick_Field\" value=\"ZZLOOKUP_ANY_COLUMN\"", back);
@@ -161,9 +166,7 @@ namespace UID02114A.Tests
             // With no option chosen, the lookup is by code and the option stays unchosen on return.
             found = _Screen.Post("ZZEventArgs=RETRIEVE;LOOKUP", "ZZEventStatus=VIEW", "Txt_CTRYTBM_CTRY_CODE=DE",
                 "Txt_Quick_Field=", "Txt_Quick_Lookup=FR");
-            panels = Regex.Matches(found, "name=\"(ZZPanel[^\"]*)\" value=\"([^\"]*)\"").Cast<Match>()
-                .Select(m => m.Groups[1].Value + "=" + m.Groups[2].Value).ToArray();
-            back = _Screen.Post(panels.Concat(new[] { "ZZEventArgs=RETRIEVE;ACTIVETAB", "ZZEventStatus=VIEW" }).ToArray());
+            back = _Screen.Post(Panels(found).Concat(new[] { "ZZEventArgs=RETRIEVE;ACTIVETAB", "ZZEventStatus=VIEW" }).ToArray());
             Assert.Equal("FR", Shown(back));
             Assert.Contains("name=\"Txt_Quick_Field\" value=\"ZZLOOKUP_ANY_COLUMN\"", back);
         }
