@@ -1,4 +1,4 @@
-#region Ixlelin Reserservation Area
+#region Ixlelin Reservation Area
 using Dot.StreamObject;
 #endregion
 

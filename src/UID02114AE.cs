@@ -1,10 +1,7 @@
-#region Ixlelin Reserservation Area
-using System.Web;
+#region Ixlelin Reservation Area
 using System.Collections.Generic;
 
-using Ixlelin.Framework.UI;
 using Ixlelin.Framework.Business;
-using Ixlelin.Framework.Data;
 using Ixlelin.Framework.Util;
 using Dot.StreamObject;
 #endregion
@@ -76,7 +73,7 @@ public class UID02114AE : EntityObject
         // encodes "CTRY_CODE=".
         get
         {
-            return Ixlelin.Framework.Util.ZZGeneral.Base64Encoder("CTRY_CODE=" + this.CTRY_CODE);
+            return ZZGeneral.Base64Encoder("CTRY_CODE=" + this.CTRY_CODE);
         }
     }
 

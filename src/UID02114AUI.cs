@@ -1,14 +1,7 @@
-#region Ixlelin Reserservation Area
+#region Ixlelin Reservation Area
 using System;
-using System.Data;
 using System.Web;
 using System.Web.UI;
-using System.Web.UI.WebControls;
-using System.Xml.Xsl;
-using System.Xml.Schema;
-using System.Xml.XPath;
-using System.IO.Compression;
-using System.Web.SessionState;
 
 using Ixlelin.Framework;
 using Ixlelin.Framework.UI;
@@ -16,10 +9,6 @@ using Ixlelin.Framework.Business;
 using Ixlelin.Framework.Data;
 using Ixlelin.Framework.Util;
 using Dot.StreamObject;
-using System.Diagnostics;
-using System.Dynamic;
-using System.Linq;
-using System.Web.UI.HtmlControls;
 
 #endregion
 
