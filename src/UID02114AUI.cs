@@ -14,10 +14,10 @@ using Dot.StreamObject;
 
 namespace Ixlelin.UserPanel
 {
-public class UID02114AUI : Ixlelin.Framework.Business.BaseAction
+public class UID02114AUI : BaseAction
 {
-    #region Constructure
-    ///Define FileName For Show When Apper Exception
+    #region Constants
+    ///File name shown with an exception
     private const string ZFILE_NAME = "UID02114AC";
     private const string IXLELIN_EDITION = "MIN";
 	#endregion
@@ -25,21 +25,16 @@ public class UID02114AUI : Ixlelin.Framework.Business.BaseAction
 	#region Algorithm
 
     ///EventArgs
-    private Ixlelin.Framework.Business.XEventArgs _XEventArgs = new Ixlelin.Framework.Business.XEventArgs();
+    private XEventArgs _XEventArgs = new XEventArgs();
 
     ///Business Object
     private UID02114AM _UID02114AM = new UID02114AM();
 
     ///Primitive Control
-    private Ixlelin.Framework.UI.WebLookup objWebLookup = new Ixlelin.Framework.UI.WebLookup();
-
-    private Ixlelin.Framework.UI.WebOption objWebOption = new Ixlelin.Framework.UI.WebOption();
-
-    private Ixlelin.Framework.UI.WebCellsPanel oWebWxfPanel = new Ixlelin.Framework.UI.WebCellsPanel();
+    private WebCellsPanel oWebWxfPanel = new WebCellsPanel();
 
     ///User-Define
 
-    private Ixlelin.Framework.ZZCaptions _Captions = new Ixlelin.Framework.ZZCaptions();
     private UID02114AV _UID02114AV = new UID02114AV();
     #endregion
 
@@ -352,11 +347,10 @@ public class UID02114AUI : Ixlelin.Framework.Business.BaseAction
 
         //...... Initialize constant value - Action and View classes are inherited from BaseAction
         this.DbName             = _UID02114AV.DbName;
-        this.DbName             = _UID02114AV.DbName;
         this.ZZEventArgs        = _UID02114AV.ZZEventArgs;
         this.ZZVIEW_STATUS_CODE = _UID02114AV.ZZVIEW_STATUS_CODE;
 
-        //...... Initialize constant value - Business Rule class property value synchronbus with View is initialized at above statement.
+        //...... Initialize constant value - Business Rule class property value synchronised with View is initialized at above statement.
         _UID02114AM.ZZLOGON_ID  = _UID02114AV.ZZLOGON_ID;
 
         // Pushes the request's values into the view before Process runs, and Render reads them
