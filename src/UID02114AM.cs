@@ -18,7 +18,6 @@ namespace Ixlelin.UserPanel
         const string IXLELIN_EDITION ="MIN";
 
         CriteriaRetrieve objRetrieveEntity;
-        List<EntityObject> objEntityContainer;
         Condition objCondition;
 
         XConvert _Convert = new XConvert();
@@ -202,8 +201,6 @@ namespace Ixlelin.UserPanel
                 return _Entity;
             }
 
-            List<UID02114AE> entitys = new List<UID02114AE>();
-
             CriteriaRetrieve objRetrieveEntity = new CriteriaRetrieve(typeof(CTRYTBMEntity));
             objRetrieveEntity.Top = objEventArgs.Top;
 
@@ -281,12 +278,12 @@ namespace Ixlelin.UserPanel
                     string columnDatas = objEventArgs.Data["LOOKUP_DATA"];
                     columnNames += ";";
 
-                    string[] columnNames_ = columnNames.Split(';');
+                    string[] columnNameList = columnNames.Split(';');
                     string columnName;
                     Condition objOrCondition;
-                    for (int i = 0; i < columnNames_.Length; i++)
+                    for (int i = 0; i < columnNameList.Length; i++)
                     {
-                        columnName = columnNames_[i];
+                        columnName = columnNameList[i];
                         if (objEventArgs.Data.Count > 1)
                         {
                             objOrCondition = objCondition.NewCondition();
@@ -572,7 +569,7 @@ namespace Ixlelin.UserPanel
             #endregion
 
         #region " UserDefine "
-        public UID02114AE UserDefine(XEventArgs cMethod, UID02114AE _Entity)
+        public UID02114AE UserDefine(XEventArgs objEventArgs, UID02114AE _Entity)
         {
 
             return _Entity;
