@@ -16,7 +16,6 @@ namespace Ixlelin.UserPanel {
 		private XForm oXForm;
 		private StreamContext Trans;
 		private WebPanels objWebPanels = new WebPanels();
-		private XEventArgs objXEventArgs = new XEventArgs();
 		private ZZDocsPermission _DocsPermission = new ZZDocsPermission();
 		private XStatus _STATUS_DATA = new XStatus();
 		private WebLookup _WebLookup = new WebLookup();
@@ -331,10 +330,9 @@ namespace Ixlelin.UserPanel {
             objCTRYTBM_XUID_CODE.Name = "Txt_CTRYTBM_XUID_CODE";
             objCTRYTBM_XUID_CODE.Caption = _Captions.Caption(UID_CODE, "lbl_XUID_CODE");
             // Fixed to the screen id so the rendered form always shows which screen it is.
-            objCTRYTBM_XUID_CODE.Text = "UID02114A";
+            objCTRYTBM_XUID_CODE.Text = UID_CODE;
             oXForm.AuthObject(objCTRYTBM_XUID_CODE);
 
-            _Captions.Caption(UID_CODE, "lbl_XUID_CODE");
             // Field dependencies are loaded after all fields are on the form so they can refer to
             // any of them.
             objDepend.Process();
@@ -424,7 +422,7 @@ namespace Ixlelin.UserPanel {
                     ZZTrace.Error(ZFILE_NAME, "lookup_xxxxxx" + _WebOption.Text);
                     // A search field value containing ';' is treated as a list of columns and
                     // searched as "any column" over that list.
-                    if (!(_WebOption.Text.IndexOf(";") < 0)){
+                    if (_WebOption.Text.IndexOf(";") >= 0){
                         _WebCellsPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN", _WebOption.Text, _WebLookup.Text);
                     } else if (_WebOption.Text == "ZZLOOKUP_ANY_COLUMN") {
                         _WebCellsPanel.AddXWhereClause("ZZLOOKUP_ANY_COLUMN", zxWebOption, _WebLookup.Text);
@@ -437,7 +435,7 @@ namespace Ixlelin.UserPanel {
             // search.
             _WebCellsPanel.Process();
             oWindow.WindowsStatus = _STATUS_DATA;
-            oWindow.UID_CODE = "UID02114A";
+            oWindow.UID_CODE = UID_CODE;
             oWindow.Template = "";
             oWindow.Trans = this.Trans;
             oWindow.Exceptions = this.Exceptions;
